@@ -39,6 +39,7 @@ namespace UnityEngine
             routines.Clear();
             started.Clear();
             time = 0;
+            Screen.sleepTimeout = 0;
         }
 
         public static Component Find(Type type) => objects.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
