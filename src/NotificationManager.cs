@@ -15,7 +15,7 @@ public class NotificationManager : MonoBehaviour
     /// </summary>
     public static void SetNotification(int ID, string title, string description, int delayInMinutes)
     {
-        AndroidJavaObject myObject =
+        using AndroidJavaObject myObject =
             new AndroidJavaObject("com.myawesomenotifications.AlarmReceiver");
         myObject.CallStatic("setNotification",
                             ID, title, description, delayInMinutes);
