@@ -15,9 +15,9 @@ public class NotificationManager : MonoBehaviour
     /// </summary>
     public static void SetNotification(int ID, string title, string description, int delayInMinutes)
     {
-        using AndroidJavaObject myObject =
+        using AndroidJavaObject alarmReceiver =
             new AndroidJavaObject("com.myawesomenotifications.AlarmReceiver");
-        myObject.CallStatic("setNotification",
+        alarmReceiver.CallStatic("setNotification",
                             ID, title, description, delayInMinutes);
     }
 }
