@@ -8,15 +8,15 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of shared/PLAN.md, through the scene that the start builds. The stand-in's state is
+/// The game's features, through the scene that the start builds. The stand-in's state is
 /// static, so each test starts afresh.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     static readonly string[] animationButtons = { "OnButton_BallonFish", "OnButton_Fart", "OnButton_JellyFish", "OnButton_ScaryGeyzer" };
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Engine.Reset();
         Console.SetOut(output);
