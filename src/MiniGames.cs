@@ -80,7 +80,7 @@ public class MiniGames : MonoBehaviour
             //Gets package name
             launchIntent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", gameID);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
             fail = true;
         }
